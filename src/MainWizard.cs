@@ -554,6 +554,8 @@ namespace Zalbeza
 
         private void MainWizard_Load(object sender, EventArgs e)
         {
+            // Opens the log that the workers write and closing shuts, and names the backup folder.
+            UsbHandler.Dll_Init(MainWizard.LogPath + "Zalbeza.log", MainWizard.BackupPath);
             // A background thread does not keep the process alive after the form closes.
             tAnimator = new Thread(this.AnimatorWorker);
             tAnimator.IsBackground = true;
