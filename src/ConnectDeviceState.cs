@@ -1,3 +1,4 @@
+using System.Data;
 using System.Windows.Forms;
 using Zalbeza.Properties;
 
@@ -94,7 +95,7 @@ namespace Zalbeza
             mw.ConnectedDevice = FirmwareLibrary.CheckDeviceVersion();
             if (mw.ConnectedDevice == mw.SelectedDevice)
             {
-                mw.ChangeConnectionState(System.Data.ConnectionState.Open);
+                mw.ChangeConnectionState(ConnectionState.Open);
                 ChangeState(mw, UpdateMethodState.Instance());
             }
             else

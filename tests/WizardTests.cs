@@ -175,11 +175,13 @@ namespace Zalbeza.Tests
                 Ui.Find<Button>(mw, "btnCancel").PerformClick();
                 Assert.Equal(1, asked);
                 Assert.True(mw.Visible);
+                Assert.Equal(0, UsbHandler.Dll_WriteLog("still open"));
 
                 Ui.Find<Button>(mw, "btnCancel").PerformClick();
                 timer.Stop();
                 Assert.Equal(2, asked);
                 Assert.True(mw.IsDisposed);
+                Assert.NotEqual(0, UsbHandler.Dll_WriteLog("after closing"));
             });
         }
     }
