@@ -61,17 +61,15 @@ namespace Zalbeza
     //a new thread. If successful start the worker thread
     public void ExtractArchiveAsync(Device dev, string archivePath)
     {
-      // The fields are set before WaitOnThread, so a worker still running from an earlier call can
-      // read the new values mid-run.
-      ArchivePath = archivePath;
-      device = dev;
-
       //Wait a few seconds for  thread to become ready
       if( !this.WaitOnThread() ) 
       {
         //Could not sync thread and execute in a safe way
         throw new Exception("Error! Could not start thread!");
       }
+
+      ArchivePath = archivePath;
+      device = dev;
 
       //Asynchronous call to worker thread
       Thread workerThread = new Thread(new ThreadStart(ArchiveWorker));
@@ -108,15 +106,15 @@ namespace Zalbeza
     //a new thread. If successful start the worker thread
     public void EraseFirmwareAsync(Device dev, long fileSize)
     {
-        device = dev;
-        FileSize = fileSize;
-
         //Wait a few seconds for  thread to become ready
         if( !this.WaitOnThread() ) 
         {
             //Could not sync thread and execute in a safe way
             throw new Exception("Error! Could not start thread!");
         }
+
+        device = dev;
+        FileSize = fileSize;
 
         //Asynchronous call to worker thread
         Thread workerThread = new Thread(new ThreadStart(EraseWorker));
@@ -133,7 +131,6 @@ namespace Zalbeza
     {
         // FileSize is not set here; upload progress uses the value left by the last
         // EraseFirmwareAsync call, so erase must run first.
-        SendPath = sendPath;
 
         //Wait a few seconds for  thread to become ready
         if( !this.WaitOnThread() ) 
@@ -141,6 +138,8 @@ namespace Zalbeza
             //Could not sync thread and execute in a safe way
             throw new Exception("Error! Could not start thread!");
         }
+
+        SendPath = sendPath;
 
         //Asynchronous call to worker thread
         Thread workerThread = new Thread(new ThreadStart(UploadWorker));
@@ -179,6 +178,8 @@ namespace Zalbeza
     //extract archive
     private void ArchiveWorker()
     {
+        FileStream readFile = null;
+        FileStream writeFile = null;
         try
         {
       //Check that file exists
@@ -188,10 +189,10 @@ namespace Zalbeza
       }
 
       //open archive file for read
-      FileStream readFile = File.Open(ArchivePath,FileMode.Open,FileAccess.Read);
+      readFile = File.Open(ArchivePath,FileMode.Open,FileAccess.Read);
 
       //open file for writing
-      FileStream writeFile = File.Open(MainWizard.DownloadPath + Settings.Default.TempFileName, FileMode.Create, FileAccess.Write);
+      writeFile = File.Open(MainWizard.DownloadPath + Settings.Default.TempFileName, FileMode.Create, FileAccess.Write);
 
       //check file size
       if (readFile.Length < 5)
@@ -278,6 +279,13 @@ namespace Zalbeza
         {
           OnExtractCompleteEvent(new FirmwareEventArgs(true,ex));
         }         
+        finally
+        {
+          if (readFile != null)
+            readFile.Close();
+          if (writeFile != null)
+            writeFile.Close();
+        }
     }
 
     //make backup of device data
@@ -359,6 +367,7 @@ namespace Zalbeza
         // Upload progress is estimated from elapsed time rather than device feedback: one step per
         // 64 KiB per second, a third of that for KT300. Example: 3 MiB gives 48 steps, or 16 on
         // KT300.
+        ulCount = 0;
         ulSectors=(uint)(FileSize/65536);
         if( device == Device.KT300 )
         {
@@ -366,8 +375,7 @@ namespace Zalbeza
         }
 
         TimerCallback myTimerCallback = new TimerCallback(UploadTimer);
-	    // First tick after 500 ms, then every second; the count keeps growing across uploads
-	    // because ulCount is never reset here.
+	    // First tick after 500 ms, then every second.
 	    Timer myTimer = new Timer(myTimerCallback, null, 500, 1000);
 
          // The delegate is kept in a field so the garbage collector does not reclaim it while
@@ -670,10 +678,12 @@ namespace Zalbeza
     // get md5 hash of file
     public static string GetMd5Hash(string path)
     {
-        MD5 md5 = System.Security.Cryptography.MD5.Create();
-        // The stream from File.OpenRead is not disposed here, so the file stays open until
-        // finalization.
-        byte[] hash = md5.ComputeHash(File.OpenRead(path));
+        byte[] hash;
+        using (MD5 md5 = System.Security.Cryptography.MD5.Create())
+        using (FileStream stream = File.OpenRead(path))
+        {
+            hash = md5.ComputeHash(stream);
+        }
         StringBuilder sb = new StringBuilder();
 
         for (int i = 0; i < hash.Length; i++)
@@ -750,14 +760,16 @@ namespace Zalbeza
         //Copy to temp variable to be thread safe
         EventHandler<FirmwareEventArgs> tempEvent = ExtractComplete;
 
-        // Completion events are raised on a thread pool thread through BeginInvoke; BeginInvoke
-        // works only with a single subscriber, and handlers must marshal to the UI thread
-        // themselves.
+        // Completion events are raised on a thread pool thread through BeginInvoke, once for each
+        // subscriber, and handlers must marshal to the UI thread themselves.
         if(tempEvent!=null)
         {
             AsyncCallback completedCallback = new AsyncCallback(AsyncExtractComplete);
             //Asynchronous raising of the event
-            tempEvent.BeginInvoke(this, e, completedCallback, null);
+            foreach (EventHandler<FirmwareEventArgs> handler in tempEvent.GetInvocationList())
+            {
+                handler.BeginInvoke(this, e, completedCallback, handler);
+            }
         }
     }
 
@@ -771,7 +783,10 @@ namespace Zalbeza
         {
             AsyncCallback completedCallback = new AsyncCallback(AsyncBackupComplete);
             //Asynchronous raising of the event
-            tempEvent.BeginInvoke(this, e, completedCallback, null);
+            foreach (EventHandler<FirmwareEventArgs> handler in tempEvent.GetInvocationList())
+            {
+                handler.BeginInvoke(this, e, completedCallback, handler);
+            }
         }
     }
 
@@ -785,7 +800,10 @@ namespace Zalbeza
         {
             AsyncCallback completedCallback = new AsyncCallback(AsyncEraseComplete);
             //Asynchronous raising of the event
-            tempEvent.BeginInvoke(this,e, completedCallback, null);
+            foreach (EventHandler<FirmwareEventArgs> handler in tempEvent.GetInvocationList())
+            {
+                handler.BeginInvoke(this, e, completedCallback, handler);
+            }
         }
     }
 
@@ -799,7 +817,10 @@ namespace Zalbeza
         {
             AsyncCallback completedCallback = new AsyncCallback(AsyncUploadComplete);
             //Asynchronous raising of the event
-            tempEvent.BeginInvoke(this,e, completedCallback, null);
+            foreach (EventHandler<FirmwareEventArgs> handler in tempEvent.GetInvocationList())
+            {
+                handler.BeginInvoke(this, e, completedCallback, handler);
+            }
         }
     }
 
@@ -813,7 +834,10 @@ namespace Zalbeza
         {
             AsyncCallback completedCallback = new AsyncCallback(AsyncVerificationComplete);
             //Asynchronous raising of the event
-            tempEvent.BeginInvoke(this,e, completedCallback, null);
+            foreach (EventHandler<FirmwareEventArgs> handler in tempEvent.GetInvocationList())
+            {
+                handler.BeginInvoke(this, e, completedCallback, handler);
+            }
         }
     }
 
@@ -860,9 +884,9 @@ namespace Zalbeza
     //to exit the thread
     protected virtual void AsyncExtractComplete(IAsyncResult ar)
     {
-        // The delegate is read again here, so a handler unsubscribed meanwhile makes this null and
-        // EndInvoke throws.
-        EventHandler<FirmwareEventArgs> workerDelegate = ExtractComplete;
+        // The handler that BeginInvoke ran is the call's state, so subscribers changing meanwhile
+        // do not matter.
+        EventHandler<FirmwareEventArgs> workerDelegate = (EventHandler<FirmwareEventArgs>)ar.AsyncState;
 
         //Finish the asynchronous call
         workerDelegate.EndInvoke(ar);
@@ -873,7 +897,7 @@ namespace Zalbeza
     //to exit the thread
     protected virtual void AsyncBackupComplete(IAsyncResult ar)
     {
-        EventHandler<FirmwareEventArgs> workerDelegate = BackupComplete;
+        EventHandler<FirmwareEventArgs> workerDelegate = (EventHandler<FirmwareEventArgs>)ar.AsyncState;
 
         //Finish the asynchronous call
         workerDelegate.EndInvoke(ar);
@@ -884,7 +908,7 @@ namespace Zalbeza
     //to exit the thread
     protected virtual void AsyncEraseComplete(IAsyncResult ar)
     {
-        EventHandler<FirmwareEventArgs> workerDelegate = EraseComplete;
+        EventHandler<FirmwareEventArgs> workerDelegate = (EventHandler<FirmwareEventArgs>)ar.AsyncState;
 
         //Finish the asynchronous call
         workerDelegate.EndInvoke(ar);
@@ -895,7 +919,7 @@ namespace Zalbeza
     //to exit the thread
     protected virtual void AsyncUploadComplete(IAsyncResult ar)
     {
-        EventHandler<FirmwareEventArgs> workerDelegate = UploadComplete;
+        EventHandler<FirmwareEventArgs> workerDelegate = (EventHandler<FirmwareEventArgs>)ar.AsyncState;
 
         //Finish the asynchronous call
         workerDelegate.EndInvoke(ar);
@@ -906,7 +930,7 @@ namespace Zalbeza
     //to exit the thread
     protected virtual void AsyncVerificationComplete(IAsyncResult ar)
     {
-        EventHandler<FirmwareEventArgs> workerDelegate = VerificationComplete;
+        EventHandler<FirmwareEventArgs> workerDelegate = (EventHandler<FirmwareEventArgs>)ar.AsyncState;
 
         //Finish the asynchronous call
         workerDelegate.EndInvoke(ar);

@@ -388,6 +388,10 @@ namespace Zalbeza
                 // Copying or other error. Indicate a failure by setting the handle to zero.
                 mDeviceNotifyHandle = IntPtr.Zero;
             }
+            finally
+            {
+                Marshal.FreeHGlobal(devBroadcastDeviceInterfaceBuffer);
+            }
 
             // A zero handle covers both a failed call and an exception while copying.
             if (mDeviceNotifyHandle == IntPtr.Zero)
@@ -421,7 +425,7 @@ namespace Zalbeza
 
             Bitmap[] images = new Bitmap[] { Resources.status_sending_1,Resources.status_sending_2,Resources.status_sending_3,Resources.status_sending_4,Resources.status_sending_5 };
 
-            pictureBoxConState.Image = Resources.status_disconnected;
+            SetConnectionImage(Resources.status_disconnected);
 
             while (tAnimatorEnabled)
             {
@@ -434,21 +438,21 @@ namespace Zalbeza
                         case ConnectionState.Closed:
                             if (last != this.conState)
                             {
-                                pictureBoxConState.Image = Resources.status_disconnected;
+                                SetConnectionImage(Resources.status_disconnected);
                                 last = this.conState;
                             }
                             break;
                         case ConnectionState.Open:
                             if (last != this.conState)
                             {
-                                pictureBoxConState.Image = Resources.status_connected;
+                                SetConnectionImage(Resources.status_connected);
                                 last = this.conState;
                             }
                             break;
                         case ConnectionState.Broken:
                             if (last != this.conState)
                             {
-                                pictureBoxConState.Image = Resources.status_disconnected;
+                                SetConnectionImage(Resources.status_disconnected);
                                 last = this.conState;
                             }
                             break;
@@ -462,12 +466,12 @@ namespace Zalbeza
                                 last = this.conState;
                             }
                             Thread.Sleep(150);
-                            pictureBoxConState.Image = images[animateImageCount++];
+                            SetConnectionImage(images[animateImageCount++]);
                             break;
                         default:
                             // Fetching, the initial state, lands here and clears the image on
                             // every pass.
-                            pictureBoxConState.Image = null;
+                            SetConnectionImage(null);
                             break;
                     }
                     // The label is updated on the UI thread. It shows the device name unless that
@@ -487,6 +491,22 @@ namespace Zalbeza
                 catch { }
             }
 
+        }
+
+        private void SetConnectionImage(Image image)
+        {
+            // The animator thread calls this, so the image is set on the UI thread.
+            if (pictureBoxConState.InvokeRequired)
+            {
+                pictureBoxConState.Invoke(new MethodInvoker(delegate()
+                {
+                    this.pictureBoxConState.Image = image;
+                }));
+            }
+            else
+            {
+                this.pictureBoxConState.Image = image;
+            }
         }
 
         private void Next()

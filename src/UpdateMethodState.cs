@@ -59,6 +59,7 @@ namespace Zalbeza
             this.tbFilePath.Font = new System.Drawing.Font("Arial", 9F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
             this.tbFilePath.Location = new System.Drawing.Point(26, 100);
             this.tbFilePath.Name = "tbFilePath";
+            this.tbFilePath.ReadOnly = true;
             this.tbFilePath.Size = new System.Drawing.Size(388, 21);
             this.tbFilePath.TabIndex = 17;
             this.tbFilePath.Text = "Click browse file button and select file";

@@ -83,6 +83,26 @@ namespace Zalbeza.Tests
         }
 
         [Fact]
+        public void ExtractReachesEverySubscriberAndOneThatLeaves()
+        {
+            Ui.Run(() =>
+            {
+                new MainWizard().Dispose();
+                var library = new FirmwareLibrary();
+                FirmwareEventArgs leaving = null, staying = null;
+                EventHandler<FirmwareEventArgs> once = null;
+                once = (s, e) => { library.ExtractComplete -= once; leaving = e; };
+                library.ExtractComplete += once;
+                library.ExtractComplete += (s, e) => staying = e;
+                library.ExtractArchiveAsync(Device.KT300W, Ui.Kt("K300WA", true, "fw.bin"));
+                Assert.True(Ui.Until(() => leaving != null && staying != null));
+                Assert.False(leaving.Cancelled, leaving.Error?.Message);
+                // Each call is ended on a pool thread after its handler; a fault there ends the run.
+                System.Threading.Thread.Sleep(500);
+            });
+        }
+
+        [Fact]
         public void ExtractRefusesAnotherModelsArchive()
         {
             Ui.Run(() =>

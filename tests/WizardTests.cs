@@ -137,21 +137,30 @@ namespace Zalbeza.Tests
         {
             Ui.Run(() =>
             {
-                var mw = Ui.NewWizard();
-                var picture = Ui.Find<PictureBox>(mw, "pictureBoxConState");
-                var label = Ui.Find<Label>(mw, "lblConnDevice");
-                Assert.True(Ui.Until(() => picture.Image == null));
+                // As under a debugger on Windows: a control touched from another thread throws.
+                Control.CheckForIllegalCrossThreadCalls = true;
+                try
+                {
+                    var mw = Ui.NewWizard();
+                    var picture = Ui.Find<PictureBox>(mw, "pictureBoxConState");
+                    var label = Ui.Find<Label>(mw, "lblConnDevice");
+                    Assert.True(Ui.Until(() => picture.Image == null));
 
-                mw.ConnectedDevice = Device.KT300;
-                mw.ChangeConnectionState(ConnectionState.Executing);
-                Assert.True(Ui.Until(() => label.Text == "KT300"));
-                var frames = Enumerable.Range(0, 3).Select(i => { var before = picture.Image; Ui.Until(() => picture.Image != before, 2); return picture.Image; }).ToList();
-                Assert.Equal(3, frames.Distinct().Count());
+                    mw.ConnectedDevice = Device.KT300;
+                    mw.ChangeConnectionState(ConnectionState.Executing);
+                    Assert.True(Ui.Until(() => label.Text == "KT300"));
+                    var frames = Enumerable.Range(0, 3).Select(i => { var before = picture.Image; Ui.Until(() => picture.Image != before, 2); return picture.Image; }).ToList();
+                    Assert.Equal(3, frames.Distinct().Count());
 
-                mw.ConnectedDevice = Device.NA;
-                mw.ChangeConnectionState(ConnectionState.Closed);
-                Assert.True(Ui.Until(() => label.Text == "" && picture.Image != null));
-                mw.ExitApplication();
+                    mw.ConnectedDevice = Device.NA;
+                    mw.ChangeConnectionState(ConnectionState.Closed);
+                    Assert.True(Ui.Until(() => label.Text == "" && picture.Image != null));
+                    mw.ExitApplication();
+                }
+                finally
+                {
+                    Control.CheckForIllegalCrossThreadCalls = false;
+                }
             });
         }
 
