@@ -160,7 +160,7 @@ namespace Zalbeza
             this.Name = "MainWizard";
             this.Text = "Zalbeza PC Suite 2.1";
             this.Load += new EventHandler(this.MainWizard_Load);
-            this.FormClosing += new FormClosingEventHandler(this.MainWindow_FormClosing);
+            this.FormClosing += new FormClosingEventHandler(this.MainWizard_FormClosing);
             this.navPanel.ResumeLayout(false);
             this.navPanel.PerformLayout();
             ((ISupportInitialize)this.pictureBoxConState).EndInit();
@@ -548,7 +548,7 @@ namespace Zalbeza
             this.Close();
         }
 
-        private void MainWindow_FormClosing(object sender, FormClosingEventArgs e)
+        private void MainWizard_FormClosing(object sender, FormClosingEventArgs e)
         {
             // Skipped when AllowExit is set, so exits started by the program close without asking.
             if (!AllowExit)
@@ -595,10 +595,10 @@ namespace Zalbeza
         private void navPanel_Paint(object sender, PaintEventArgs e)
         {
             Panel panel = (Panel)sender;
-            using (Pen b = new Pen(Brushes.DarkGray))
+            using (Pen pen = new Pen(Brushes.DarkGray))
             {
                 // One-pixel separator along the top edge of the button bar.
-                e.Graphics.DrawLine(b, 0, 0, panel.Width, 0);
+                e.Graphics.DrawLine(pen, 0, 0, panel.Width, 0);
             }
         }
 

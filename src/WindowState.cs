@@ -81,10 +81,10 @@ namespace Zalbeza
         private void pictureBox1_Paint(object sender, PaintEventArgs e)
         {
             PictureBox box = (PictureBox)sender;
-            using (Pen b = new Pen(Brushes.DarkGray))
+            using (Pen pen = new Pen(Brushes.DarkGray))
             {
                 // Vertical separator along the left edge of the side image.
-                e.Graphics.DrawLine(b, 0, 0, 0, box.Height);
+                e.Graphics.DrawLine(pen, 0, 0, 0, box.Height);
             }
         }
     }
