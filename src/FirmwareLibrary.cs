@@ -328,7 +328,7 @@ namespace Zalbeza
           // e.g. a 1 MiB image gives 16 steps or 8 s.
           if(device==Device.KT300)
           {
-              uiTimeToSleep = (uint)20; // fixed number of progress steps for KT300
+              uiTimeToSleep = 20; // fixed number of progress steps for KT300
           }
           else
           {

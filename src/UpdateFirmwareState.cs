@@ -84,8 +84,7 @@ namespace Zalbeza
             SetProgressText("Connecting to device...");
             
             // Lokalisera enhet.
-            int result = -1;
-            result = UsbHandler.Dll_ConnectToDevice(0, (int)wizard.ConnectedDevice);
+            int result = UsbHandler.Dll_ConnectToDevice(0, (int)wizard.ConnectedDevice);
             // A result of 0 means the connection failed. The device is then reset to NA and the
             // connection is closed, unlike Error(), which leaves it Open.
             if (result == 0)
@@ -310,7 +309,7 @@ namespace Zalbeza
             {
                 // Erase and upload both report through this handler. With 150000 of 200000 bytes
                 // sent, the bar shows 75.
-                var percentage = (int)(100.00 * ((double)e.BytesSent / (double)e.BytesTotal));
+                var percentage = (int)(100.00 * ((double)e.BytesSent / e.BytesTotal));
                 // Capped because ProgressBar.Value throws when it is above Maximum, which Exec
                 // sets to 100.
                 SetProgress(ProgressBarStyle.Blocks, (percentage > 100 ? 100 : percentage));

@@ -246,16 +246,14 @@ namespace Zalbeza
         }
         private void btnBrowseFile_Click(object sender, System.EventArgs e)
         {
-            OpenFileDialog dialog;
-            dialog = new OpenFileDialog();
+            OpenFileDialog dialog = new OpenFileDialog();
             dialog.Filter = "Zalbeza firmware (*.kt) | *.kt";
             dialog.Title = "Select file";
             if (dialog.ShowDialog() == DialogResult.OK)
             {
                 if (System.IO.File.Exists(dialog.FileName))
                 {
-                    System.IO.FileStream fs;
-                    fs = System.IO.File.Open(dialog.FileName, System.IO.FileMode.Open, System.IO.FileAccess.Read);
+                    System.IO.FileStream fs = System.IO.File.Open(dialog.FileName, System.IO.FileMode.Open, System.IO.FileAccess.Read);
                     // Only the first 6 bytes are read; they are treated as ASCII and compared with
                     // the connected device type.
                     byte[] buf = new byte[6];
