@@ -194,7 +194,7 @@ namespace Zalbeza
         {
             if (rBtnDownload.Checked)
             {
-                // The download target is fixed from settings, so the path typed in the box is
+                // The download target is fixed from settings, so the path shown in the box is
                 // ignored in this branch.
                 wizard.UpdateArchivePath = MainWizard.DownloadPath + Zalbeza.Properties.Settings.Default.UpgradeFileName;
                 ChangeState(mw, DownloadState.Instance());
