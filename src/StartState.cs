@@ -109,7 +109,7 @@ namespace Zalbeza
         }
 
         /// <summary>
-        /// The model buttons sit 26 px apart vertically: 0x91, 0xab and 0xc5 are 145, 171 and 197.
+        /// The model buttons sit 26 px apart vertically, at 145, 171 and 197.
         /// Each SetChildIndex call below moves a control to index 0, so the last one, rBtnKT300M,
         /// ends up frontmost.
         /// </summary>
@@ -124,16 +124,16 @@ namespace Zalbeza
             base.SuspendLayout();
             this.lblNext.AutoSize = true;
             this.lblNext.Font = new Font("Arial", 9f, FontStyle.Regular, GraphicsUnit.Point, 0);
-            this.lblNext.Location = new Point(0x18, 0xea);
+            this.lblNext.Location = new Point(24, 234);
             this.lblNext.Name = "lblNext";
-            this.lblNext.Size = new Size(0x83, 15);
+            this.lblNext.Size = new Size(131, 15);
             this.lblNext.TabIndex = 14;
             this.lblNext.Text = "To continue, click Next.";
             this.rBtnKT300W.AutoSize = true;
             this.rBtnKT300W.Font = new Font("Arial", 9f, FontStyle.Regular, GraphicsUnit.Point, 0);
-            this.rBtnKT300W.Location = new Point(40, 0xab);
+            this.rBtnKT300W.Location = new Point(40, 171);
             this.rBtnKT300W.Name = "rBtnKT300W";
-            this.rBtnKT300W.Size = new Size(0x62, 0x13);
+            this.rBtnKT300W.Size = new Size(98, 19);
             this.rBtnKT300W.TabIndex = 13;
             this.rBtnKT300W.TabStop = true;
             this.rBtnKT300W.Text = "Zalbeza 300W";
@@ -141,9 +141,9 @@ namespace Zalbeza
             this.rBtnKT300W.CheckedChanged += new EventHandler(this.DeviceSelection_CheckedChanged);
             this.rBtnKT300.AutoSize = true;
             this.rBtnKT300.Font = new Font("Arial", 9f, FontStyle.Regular, GraphicsUnit.Point, 0);
-            this.rBtnKT300.Location = new Point(40, 0x91);
+            this.rBtnKT300.Location = new Point(40, 145);
             this.rBtnKT300.Name = "rBtnKT300";
-            this.rBtnKT300.Size = new Size(0x57, 0x13);
+            this.rBtnKT300.Size = new Size(87, 19);
             this.rBtnKT300.TabIndex = 12;
             this.rBtnKT300.TabStop = true;
             this.rBtnKT300.Text = "Zalbeza 300";
@@ -151,7 +151,7 @@ namespace Zalbeza
             this.rBtnKT300.CheckedChanged += new EventHandler(this.DeviceSelection_CheckedChanged);
             this.lblBody.AutoSize = true;
             this.lblBody.Font = new Font("Arial", 9f, FontStyle.Regular, GraphicsUnit.Point, 0);
-            this.lblBody.Location = new Point(0x18, 0x4a);
+            this.lblBody.Location = new Point(24, 74);
             this.lblBody.MaximumSize = new Size(380, 100);
             this.lblBody.MinimumSize = new Size(380, 50);
             this.lblBody.Name = "lblBody";
@@ -160,16 +160,16 @@ namespace Zalbeza
             this.lblBody.Text = "This Wizard will upgrade the software in your Zalbeza conference phone.\r\n\r\nSelect your model.\r\n";
             this.lblHeading.AutoSize = true;
             this.lblHeading.Font = new Font("Arial", 15.75f, FontStyle.Bold, GraphicsUnit.Point, 0);
-            this.lblHeading.Location = new Point(0x17, 20);
+            this.lblHeading.Location = new Point(23, 20);
             this.lblHeading.Name = "lblHeading";
-            this.lblHeading.Size = new Size(0x176, 0x18);
+            this.lblHeading.Size = new Size(374, 24);
             this.lblHeading.TabIndex = 10;
             this.lblHeading.Text = "Welcome to the Zalbeza PC Suite 2.1";
             this.rBtnKT300M.AutoSize = true;
             this.rBtnKT300M.Font = new Font("Arial", 9f, FontStyle.Regular, GraphicsUnit.Point, 0);
-            this.rBtnKT300M.Location = new Point(40, 0xc5);
+            this.rBtnKT300M.Location = new Point(40, 197);
             this.rBtnKT300M.Name = "rBtnKT300M";
-            this.rBtnKT300M.Size = new Size(0x60, 0x13);
+            this.rBtnKT300M.Size = new Size(96, 19);
             this.rBtnKT300M.TabIndex = 15;
             this.rBtnKT300M.TabStop = true;
             this.rBtnKT300M.Text = "Zalbeza 300M";

@@ -29,7 +29,7 @@ namespace Zalbeza
         }
 
         /// <summary>
-        /// The page is 0x252 by 0x166, i.e. 594 by 358, the same as the form's view panel.
+        /// The page is 594 by 358, the same as the form's view panel.
         /// </summary>
         private void InitializeComponent()
         {
@@ -41,7 +41,7 @@ namespace Zalbeza
             this.pictureBox1.Location = new Point(430, 0);
             this.pictureBox1.Margin = new Padding(0);
             this.pictureBox1.Name = "pictureBox1";
-            this.pictureBox1.Size = new Size(0xa6, 0x166);
+            this.pictureBox1.Size = new Size(166, 358);
             this.pictureBox1.TabIndex = 4;
             this.pictureBox1.TabStop = false;
             this.pictureBox1.Paint += new PaintEventHandler(this.pictureBox1_Paint);
@@ -51,7 +51,7 @@ namespace Zalbeza
             base.Controls.Add(this.pictureBox1);
             this.Margin = new Padding(0);
             base.Name = "WindowState";
-            base.Size = new Size(0x252, 0x166);
+            base.Size = new Size(594, 358);
             ((ISupportInitialize)this.pictureBox1).EndInit();
             base.ResumeLayout(false);
         }
