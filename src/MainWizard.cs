@@ -70,7 +70,7 @@ namespace Zalbeza
         /// Device interface class that WndProc matches on arrival and removal; it is also the
         /// filter passed to RegisterDeviceNotification.
         /// </summary>
-        private Guid interfaceGuid = new Guid(4170087112u, 39213, 18131, 169, 63, 210, 183, 68, 25, 73, 230);
+        private Guid interfaceGuid = new Guid("f88e7ac8-992d-46d3-a93f-d2b7441949e6");
 
         protected override void Dispose(bool disposing)
         {

@@ -13,7 +13,7 @@ namespace Zalbeza.Tests
         const int WM_DEVICECHANGE = 0x0219;
         const int DBT_DEVICEARRIVAL = 0x8000;
         const int DBT_DEVICEREMOVECOMPLETE = 0x8004;
-        static readonly Guid Watched = new Guid(4170087112u, 39213, 18131, 169, 63, 210, 183, 68, 25, 73, 230);
+        static readonly Guid Watched = new Guid("f88e7ac8-992d-46d3-a93f-d2b7441949e6");
 
         [Fact]
         public void StartShowsWelcomePageAndEmptiesTheFolders()
