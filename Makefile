@@ -20,13 +20,13 @@ build:
 test: build
 	dotnet build tests/Zalbeza.Tests.csproj
 	$(call stubs,$(TESTOUT))
-	rm -rf .test && mkdir -p .test
-	cd $(TESTOUT) && XDG_CONFIG_HOME=$(CURDIR)/.test/config xvfb-run -a mono $(NUGET)xunit.runner.console/2.9.3/tools/net48/xunit.console.exe Zalbeza.Tests.dll -noshadow
+	rm -rf .test && mkdir -p .test/desktop
+	cd $(TESTOUT) && XDG_CONFIG_HOME=$(CURDIR)/.test/config XDG_DESKTOP_DIR=$(CURDIR)/.test/desktop xvfb-run -a mono $(NUGET)xunit.runner.console/2.9.3/tools/net48/xunit.console.exe Zalbeza.Tests.dll -noshadow
 
 # The phone's flash holds one old firmware file; the server offers a new one for each model,
 # and those upgrade.kt files are also there to pick with Browse Files.
 run: build
-	rm -rf $(RUN) && mkdir -p $(RUN)/flash $(RUN)/firmware
+	rm -rf $(RUN) && mkdir -p $(RUN)/flash $(RUN)/firmware $(RUN)/desktop
 	echo old firmware > $(RUN)/flash/old.bin
 	head -c 300000 /dev/urandom > $(RUN)/firmware/fw.bin && echo dsp 2.1 > $(RUN)/firmware/dsp.bin
 	cd $(RUN)/firmware && python3 -m zipfile -c ../firmware.zip fw.bin dsp.bin
@@ -35,5 +35,5 @@ run: build
 	  { printf $${model#*:}; cat $(RUN)/firmware.zip; } > $$dir/upgrade.kt; echo 2.1 > $$dir/version.txt; \
 	done
 	python3 stubs/download_server.py $(PORT) $(RUN)/server & server=$$!; \
-	cd $(OUT) && XDG_CONFIG_HOME=$(RUN)/config USBHANDLER_PID=$(USBHANDLER_PID) USBHANDLER_FLASH=$(RUN)/flash \
+	cd $(OUT) && XDG_CONFIG_HOME=$(RUN)/config XDG_DESKTOP_DIR=$(RUN)/desktop USBHANDLER_PID=$(USBHANDLER_PID) USBHANDLER_FLASH=$(RUN)/flash \
 	  http_proxy=http://127.0.0.1:$(PORT) mono Zalbeza.exe; status=$$?; kill $$server; exit $$status
